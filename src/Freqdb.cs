@@ -122,19 +122,19 @@ namespace Freqdb
             // 
             this.muiSetup.Index = 1;
             this.muiSetup.Text = "Setup";
-            this.muiSetup.Select += new System.EventHandler(this.muiSetup_Select);
+            this.muiSetup.Click += new System.EventHandler(this.muiSetup_Select);
             // 
             // muiAbout
             // 
             this.muiAbout.Index = 2;
             this.muiAbout.Text = "About";
-            this.muiAbout.Select += new System.EventHandler(this.muiAbout_Select);
+            this.muiAbout.Click += new System.EventHandler(this.muiAbout_Select);
             // 
             // muiHelp
             // 
             this.muiHelp.Index = 3;
             this.muiHelp.Text = "Help";
-            this.muiHelp.Select += new System.EventHandler(this.muiHelp_Select);
+            this.muiHelp.Click += new System.EventHandler(this.muiHelp_Select);
             // 
             // Freqdb
             // 
@@ -214,6 +214,8 @@ namespace Freqdb
 					int i = 0;
 					string val;
 					int timeCol = -1;
+					freqCol = -1;
+					modeCol = -1;
 					foreach (string k in t)
 					{
 						val = k.ToUpper();
@@ -291,9 +293,10 @@ namespace Freqdb
 									if (lengths[i] < str.Length)
 										lengths[i] = str.Length;
 									dataRow[i] = str;
-									// An unknown day name keeps the raw text and ends this row's
-									// fields, so any later columns stay empty.
-									break;
+									// An unknown day name keeps the raw text; the row's other
+									// fields are read as usual.
+									i++;
+									continue;
 								}
 
 								int d_now = (int) dt.DayOfWeek;
@@ -506,8 +509,7 @@ namespace Freqdb
 					if (stopscanning)
 					{
 						stopscanning = false;
-						// Leaving here skips the reset below, so scanning stays true after a
-						// stopped scan.
+						scanning = false;
 						return;
 					}
 				}
@@ -655,8 +657,7 @@ namespace Freqdb
 					xms.Serialize( w, sa );
 					w.Close();
 					myStream.Close();
-					// Reloads the grid from the newly saved file; freqCol and modeCol keep their
-					// old values if the new header lacks those columns.
+					// Reloads the grid from the newly saved file.
 					Freqdb_Load(sender,e);
 				}
 			}
