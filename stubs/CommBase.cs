@@ -1,7 +1,6 @@
 // Stand-in for the JH.CommBase serial-line library, which no registry serves: only the members
 // that Freqdb.cs uses, written from its callers. The port is set to its speed and raw mode with
 // stty and opened as a file, which works on a serial device and on a socat pseudo-terminal alike.
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;

@@ -39,11 +39,11 @@ namespace Freqdb.Tests
 		}
 
 		// Writes Freqdb.xml and the frequency file (none for null), then shows the form as Main does.
-		Freqdb Start(string csv, string port = "none", string pause = "0")
+		Freqdb Start(string csv, string port = "none")
 		{
 			if (csv != null)
 				File.WriteAllText("freq.csv", csv);
-			Freqdb.FreqdbStartArgs sa = new Freqdb.FreqdbStartArgs { FreqFile = "freq.csv", PauseTime = pause, Radio = "IC-R75", RadioAddress = "5A", ComPort = port, ComPortSpeed = "9600", ScreenLocation = new Point(40, 30) };
+			Freqdb.FreqdbStartArgs sa = new Freqdb.FreqdbStartArgs { FreqFile = "freq.csv", PauseTime = "0", Radio = "IC-R75", RadioAddress = "5A", ComPort = port, ComPortSpeed = "9600", ScreenLocation = new Point(40, 30) };
 			using (StreamWriter w = new StreamWriter("Freqdb.xml"))
 				new XmlSerializer(typeof(Freqdb.FreqdbStartArgs)).Serialize(w, sa);
 			Freqdb form = new Freqdb();
@@ -99,7 +99,6 @@ namespace Freqdb.Tests
 			port = Path.Combine(folder, "ttyRadio");
 			string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/radio");
 			Process radio = Process.Start(new ProcessStartInfo("bash", script + " " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-			owned.Add(radio);
 			owned.Insert(0, new Kill(radio));
 			BlockingCollection<string> frames = new BlockingCollection<string>();
 			new Thread(() => { for (string line; (line = radio.StandardOutput.ReadLine()) != null; ) frames.Add(line); }) { IsBackground = true }.Start();
