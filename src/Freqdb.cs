@@ -276,7 +276,8 @@ namespace Freqdb
 							{
 								// The entry is read as "HHMM" then a three-letter day from offset
 								// 5, e.g. "1830 SUN"; shorter text throws from Substring.
-								DateTime dt = DateTime.Now;
+								// With ZuluTime set the entry is in UTC, so it is counted from the UTC clock.
+								DateTime dt = sa.ZuluTime ? DateTime.UtcNow : DateTime.Now;
 								string hh =  str.Substring(0,2);
 								string mm =  str.Substring(2,2);
 								string day =  str.Substring(5,3);
@@ -302,7 +303,8 @@ namespace Freqdb
 								int d_now = (int) dt.DayOfWeek;
 								int days = 0;
 								// A daily entry, or one for today, counts as today unless its time
-								// has already passed, in which case it moves to the next day.
+								// has already passed, in which case a daily entry moves to the next
+								// day and one for today a week on.
 								if (d_now == day_num || day_num == 7)
 								{
 									day_num = d_now;
@@ -310,10 +312,13 @@ namespace Freqdb
 										(dt.Year,dt.Month,dt.Day,Int32.Parse(hh),Int32.Parse(mm),0);
 									if (dt > dExpect)
 									{
-										day_num = d_now + 1;
+										if (day.ToUpper() == "DLY")
+											day_num = d_now + 1;
+										else
+											days = 7;
 										// Day 8 can't be reached from Saturday (6) plus one, so
-										// this wrap never fires; a late Saturday entry gets day 7
-										// and lands one day out.
+										// this wrap never fires; a late Saturday entry gets day 7,
+										// which the count below still makes one day ahead.
 										if (day_num == 8)
 											day_num = 0;
 									}
@@ -338,7 +343,7 @@ namespace Freqdb
 								if (sa.ZuluTime)
 								{
 									System.TimeZone localZone = System.TimeZone.CurrentTimeZone; 
-									TimeSpan z = localZone.GetUtcOffset(dt);
+									TimeSpan z = localZone.GetUtcOffset(DateTime.Now);
 									// With ZuluTime set, the local UTC offset is added to the
 									// listed time, e.g. a -5 hour offset turns 18:00 into 13:00.
 									dtt += z;
@@ -356,6 +361,7 @@ namespace Freqdb
 						dataTable.Rows.Add(dataRow);
 					}
 					while (s != null);
+					sr.Close();
 
 					count = dataTable.Rows.Count;
 					dataGrid1.DataSource = dataTable;
@@ -385,8 +391,10 @@ namespace Freqdb
 					dataGrid1.Show();
 				}
 				
-				catch (System.IO.FileNotFoundException)
+				catch (System.Exception ex) when (ex is System.IO.FileNotFoundException
+					|| ex is System.IO.DirectoryNotFoundException || ex is System.ArgumentNullException)
 				{
+					// A first start has no Freqdb.xml, so no FreqFile; a saved file or its folder may be gone.
 					MessageBox.Show("Do Setup first, then click File, Open and choose a frequency file.", "Freqdb", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				}
 			
@@ -447,13 +455,19 @@ namespace Freqdb
 				// The port is opened and closed for each tune, so a scan reopens it for every row.
 				LineTerm line = new LineTerm(sa.ComPort, Convert.ToInt32(sa.ComPortSpeed));
 				line.Open();
-				Application.DoEvents();
-				// The frequency is sent before the mode.
-				line.SendCommand(fm);
-				line.SendCommand(md);
-				line.Flush();
-				line.Flush();
-				line.Close();
+				try
+				{
+					Application.DoEvents();
+					// The frequency is sent before the mode.
+					line.SendCommand(fm);
+					line.SendCommand(md);
+					line.Flush();
+					line.Flush();
+				}
+				finally
+				{
+					line.Close();
+				}
 			}
 			catch (System.Exception)
 			{
@@ -539,7 +553,7 @@ namespace Freqdb
 		{
 			// MHz is turned into whole Hz, e.g. 9.58 gives "9580000" and then "000000009580000"
 			// after padding.
-			double f1 = Convert.ToDouble(freq) * 1000000;
+			double f1 = Convert.ToDouble(freq, System.Globalization.CultureInfo.InvariantCulture) * 1000000;
 			string f = "00000000" + f1.ToString();
 			int val, end = f.Length - 2;
 			// Digits are paired from the right into five BCD bytes, e.g. ...9580000 gives 00 00 58

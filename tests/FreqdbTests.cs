@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,14 +39,18 @@ namespace Freqdb.Tests
 			Directory.Delete(folder, true);
 		}
 
-		// Writes Freqdb.xml and the frequency file (none for null), then shows the form as Main does.
-		Freqdb Start(string csv, string port = "none")
+		// Writes Freqdb.xml (none for a null freqFile) and the frequency file (none for null), then
+		// shows the form as Main does.
+		Freqdb Start(string csv, string port = "none", string freqFile = "freq.csv")
 		{
 			if (csv != null)
 				File.WriteAllText("freq.csv", csv);
-			Freqdb.FreqdbStartArgs sa = new Freqdb.FreqdbStartArgs { FreqFile = "freq.csv", PauseTime = "0", Radio = "IC-R75", RadioAddress = "5A", ComPort = port, ComPortSpeed = "9600", ScreenLocation = new Point(40, 30) };
-			using (StreamWriter w = new StreamWriter("Freqdb.xml"))
-				new XmlSerializer(typeof(Freqdb.FreqdbStartArgs)).Serialize(w, sa);
+			Freqdb.FreqdbStartArgs sa = new Freqdb.FreqdbStartArgs { FreqFile = freqFile, PauseTime = "0", Radio = "IC-R75", RadioAddress = "5A", ComPort = port, ComPortSpeed = "9600", ScreenLocation = new Point(40, 30) };
+			if (freqFile == null)
+				File.Delete("Freqdb.xml");
+			else
+				using (StreamWriter w = new StreamWriter("Freqdb.xml"))
+					new XmlSerializer(typeof(Freqdb.FreqdbStartArgs)).Serialize(w, sa);
 			Freqdb form = new Freqdb();
 			owned.Add(form);
 			form.Show();
@@ -128,7 +133,7 @@ namespace Freqdb.Tests
 			DateTime today = DateTime.Today;
 			string[] week = { "SUN", "MON", "TUE", "WED", "THU", "FRI", "SAT" };
 			string inThreeDays = week[((int)today.DayOfWeek + 3) % 7];
-			Freqdb form = Start("FREQ,MODE,TIME-DAY,STATION\n9.580,AM,0000 DLY,Radio Australia\n6.000,AM,2359 " + inThreeDays + ",Havana\n5.000,AM,1200 XYZ,WWV\n");
+			Freqdb form = Start("FREQ,MODE,TIME-DAY,STATION\n9.580,AM,0000 DLY,Radio Australia\n6.000,AM,2359 " + inThreeDays + ",Havana\n5.000,AM,1200 XYZ,WWV\n7.100,AM,0000 " + week[(int)today.DayOfWeek] + ",Weekly\n");
 
 			DataGrid grid = Get<DataGrid>(form, "dataGrid1");
 			DataTable table = (DataTable)grid.DataSource;
@@ -138,6 +143,8 @@ namespace Freqdb.Tests
 			Assert.Equal(today.AddDays(3).ToString("yyyy-MM-dd") + " 23:59", table.Rows[1][2]);
 			Assert.Equal("1200 XYZ", table.Rows[2][2]);
 			Assert.Equal("WWV", table.Rows[2][3]);
+			// Today's entry whose time has passed is on again a week later.
+			Assert.Equal(today.AddDays(7).ToString("yyyy-MM-dd") + " 00:00", table.Rows[3][2]);
 			Assert.Equal((int)("Radio Australia".Length * 7.9), grid.TableStyles["Freqdb"].GridColumnStyles[3].Width);
 		}
 
@@ -148,7 +155,11 @@ namespace Freqdb.Tests
 			BlockingCollection<string> frames = Radio(out port);
 			Freqdb form = Start(Header + "9.580,AM,RA\n14.230,USB,SSTV\n", port);
 
-			ClickRow(form, 1);
+			// The file's frequencies read the same under a comma-decimal locale.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try { ClickRow(form, 1); }
+			finally { Thread.CurrentThread.CurrentCulture = culture; }
 
 			AssertTuned(frames, "00 00 23 14 00", "01");
 		}
@@ -190,11 +201,17 @@ namespace Freqdb.Tests
 			List<string> texts = new List<string>();
 			Answer(Message(texts));
 			Start(null);
+			// A first start, with no Freqdb.xml, and a saved file whose folder is gone.
+			Answer(Message(texts));
+			Start(null, freqFile: null);
+			Answer(Message(texts));
+			Start(null, freqFile: "gone/freq.csv");
 
 			Answer(Message(texts));
 			ClickRow(Start(Header + "9.580,AM,RA\n", "/nonexistent/tty"), 0);
 
-			Assert.Equal(new[] { "Do Setup first, then click File, Open and choose a frequency file.", " Unable to open port /nonexistent/tty, please run setup." }, texts);
+			string setup = "Do Setup first, then click File, Open and choose a frequency file.";
+			Assert.Equal(new[] { setup, setup, setup, " Unable to open port /nonexistent/tty, please run setup." }, texts);
 		}
 
 		[Fact]
