@@ -116,25 +116,25 @@ namespace Freqdb
             // 
             this.mnuFileOpen.Index = 0;
             this.mnuFileOpen.Text = "Open";
-            this.mnuFileOpen.Click += new System.EventHandler(this.openFileDialog1_FileOk);
+            this.mnuFileOpen.Click += new System.EventHandler(this.mnuFileOpen_Click);
             // 
             // muiSetup
             // 
             this.muiSetup.Index = 1;
             this.muiSetup.Text = "Setup";
-            this.muiSetup.Click += new System.EventHandler(this.muiSetup_Select);
+            this.muiSetup.Click += new System.EventHandler(this.muiSetup_Click);
             // 
             // muiAbout
             // 
             this.muiAbout.Index = 2;
             this.muiAbout.Text = "About";
-            this.muiAbout.Click += new System.EventHandler(this.muiAbout_Select);
+            this.muiAbout.Click += new System.EventHandler(this.muiAbout_Click);
             // 
             // muiHelp
             // 
             this.muiHelp.Index = 3;
             this.muiHelp.Text = "Help";
-            this.muiHelp.Click += new System.EventHandler(this.muiHelp_Select);
+            this.muiHelp.Click += new System.EventHandler(this.muiHelp_Click);
             // 
             // Freqdb
             // 
@@ -566,7 +566,7 @@ namespace Freqdb
 			}
 		}
 
-		private void muiSetup_Select(object sender, System.EventArgs e)
+		private void muiSetup_Click(object sender, System.EventArgs e)
 		{
 			Radio[] r;
 			System.IO.Stream s = System.IO.File.Open("Radios.xml", System.IO.FileMode.Open);
@@ -641,18 +641,18 @@ namespace Freqdb
 			}
 		}
 
-		private void muiHelp_Select(object sender, System.EventArgs e)
+		private void muiHelp_Click(object sender, System.EventArgs e)
 		{
 			System.Diagnostics.Process.Start("Help/Freqdb.htm");
 		}
 
-		private void muiAbout_Select(object sender, System.EventArgs e)
+		private void muiAbout_Click(object sender, System.EventArgs e)
 		{
 			About About1 = new About();
 			About1.ShowDialog();
 		}
 
-		private void openFileDialog1_FileOk(object sender, System.EventArgs e)
+		private void mnuFileOpen_Click(object sender, System.EventArgs e)
 		{
 			Stream myStream;
 			OpenFileDialog fileDialog = new OpenFileDialog();
