@@ -490,12 +490,12 @@ namespace Freqdb
 			}
 			protected override CommBaseSettings CommSettings ()
 			{
-				CommLineSettings cmmtr = new CommLineSettings();
-				cmmtr.SetStandard(this.port + ":",this.speed,CommBase.Handshake.none);		
+				CommLineSettings settings = new CommLineSettings();
+				settings.SetStandard(this.port + ":",this.speed,CommBase.Handshake.none);		
 				// Set up the Common stuff, MSG EOL incoming outgoing timeout
-				this.Setup(cmmtr);
+				this.Setup(settings);
 
-				return cmmtr;
+				return settings;
 			}
 
 			protected override void OnRxLine(string s) 
