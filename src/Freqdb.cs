@@ -284,7 +284,7 @@ namespace Freqdb
 
 								string[] week = {"SUN","MON","TUE","WED","THU","FRI","SAT","DLY"};
 								int day_num = -1;
-								for (int j = 0; j < 8; j++)
+								for (int j = 0; j < week.Length; j++)
 								{
 									if (day.ToUpper() == week[j])
 										day_num = j;
@@ -376,7 +376,6 @@ namespace Freqdb
 						file = sa.FreqFile.Substring(i2+1,sa.FreqFile.Length - i2 - 1);
 					dataGrid1.CaptionText = "Frequency Database - " + file;
 
-					DataGridTableStyle ts1 = dataGrid1.TableStyles["Freqdb"];
 					i = 0;
 					foreach (int ii in lengths)
 					{
@@ -384,7 +383,7 @@ namespace Freqdb
 						{
 							// Column width is about 7.9 pixels per character of the longest value,
 							// e.g. 16 chars gives 126.
-							ts1.GridColumnStyles[i].Width = (int) (ii * 7.9);
+							ts.GridColumnStyles[i].Width = (int) (ii * 7.9);
 						}
 						i++;
 					}
@@ -443,7 +442,7 @@ namespace Freqdb
 				case "SSB": md[5] = 0x01; break;
 				default: md[5] = 0x01; break;
 			}
-			object freq = (object)dataGrid1[dataGrid1.CurrentCell.RowNumber,freqCol];
+			object freq = dataGrid1[dataGrid1.CurrentCell.RowNumber,freqCol];
 			// Command 0x05 frame; bytes [5]..[9] carry the frequency as BCD, least significant
 			// pair first.
 			byte[] fm = new byte[] {0xfe, 0xfe, 0x64, 0xe0, 0x05, 0x00, 0x00, 0x00, 0x00, 0x00, 0xfd};
@@ -539,7 +538,7 @@ namespace Freqdb
 		{
 			string[] hexchars = {"0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "A", "B", "C", "D", "E", "F"};
 			int val1 = 0, val2 = 0;
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < hexchars.Length; i++)
 			{
 				if (RadioAddress.Substring(0,1) == hexchars[i])
 					val2 = i;
